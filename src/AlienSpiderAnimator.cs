@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class AlienSpiderAnimator : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

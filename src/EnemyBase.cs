@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty base component.
+/// </summary>
+public class EnemyBase : MonoBehaviour
+{
+
+}
