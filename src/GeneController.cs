@@ -106,8 +106,8 @@ public class GeneController : MonoBehaviour
             return false;
         }
 
-        // Hard conflicts, either direction, are checked only when allowConflicts is true.
-        if (rules.allowConflicts)
+        // Hard conflicts, either direction, block the gene unless the stage allows conflicts.
+        if (!rules.allowConflicts)
         {
             foreach (var g in activeGenes)
             {

@@ -3,12 +3,14 @@ using UnityEngine;
 public class GenePickupPrefab : MonoBehaviour
 {
     /// <summary>
-    /// Holds the last woken instance; any later Awake overwrites it.
+    /// Holds the first woken instance, the scene's template; the pickups cloned from it keep it
+    /// in place.
     /// </summary>
     public static GameObject Instance;
 
     void Awake()
     {
-        Instance = gameObject; // твоя сфера — prefab
+        if (Instance == null)
+            Instance = gameObject; // твоя сфера — prefab
     }
 }

@@ -12,14 +12,7 @@ public class PlayerFoodConsumer : MonoBehaviour
         if (!other.TryGetComponent(out FoodPickup food))
             return;
 
-        // 🍖 Голод
-        if (food.hungerRestore > 0)
-            hunger.AddHunger(food.hungerRestore);
-
-        // 🧬 ЭВОЛЮЦИЯ
-        evolution.AddFood(food.kind, food.evolutionAmount);
-
-        // The food is destroyed only after hunger and evolution have read its values.
-        Destroy(other.gameObject);
+        // The food restores hunger and feeds evolution before it is destroyed.
+        food.Consume(hunger, evolution);
     }
 }

@@ -65,9 +65,12 @@ public class PureScriptLevelGenerator : MonoBehaviour
             // step of 10.
             Vector2Int next = current + dir * (roomSize.x + 2);
 
-            // Retries on an occupied cell; if every direction is occupied this loops forever.
+            // Retries on an occupied cell; once every direction is occupied the chain ends here.
             if (roomGrid.Contains(next))
             {
+                if (IsWalledIn(current))
+                    break;
+
                 i--;
                 continue;
             }
@@ -156,6 +159,15 @@ public class PureScriptLevelGenerator : MonoBehaviour
         // Parented so the cubes move with the generator.
         cube.transform.SetParent(transform);
         spawned.Add(cube);
+    }
+
+    bool IsWalledIn(Vector2Int cell)
+    {
+        int step = roomSize.x + 2;
+        return roomGrid.Contains(cell + Vector2Int.up * step) &&
+               roomGrid.Contains(cell + Vector2Int.down * step) &&
+               roomGrid.Contains(cell + Vector2Int.left * step) &&
+               roomGrid.Contains(cell + Vector2Int.right * step);
     }
 
     Vector2Int RandomDir()
