@@ -249,8 +249,8 @@ namespace UnityEngine
                 if (rb.isKinematic) continue;
                 foreach (Collider own in rb.gameObject.components.OfType<Collider>().Where(c => !c.isTrigger))
                     // The deepest overlap first, so the edges of neighbouring tiles do not push sideways.
-                    foreach (Collider other in statics.Where(c => Penetration(own, c, out _, out _))
-                                 .OrderByDescending(c => { Penetration(own, c, out _, out float d); return d; }).ToList())
+                    foreach (Collider other in statics.Select(c => (c, depth: Penetration(own, c, out _, out float d) ? d : -1f))
+                                 .Where(p => p.depth >= 0f).OrderByDescending(p => p.depth).Select(p => p.c).ToList())
                     {
                         if (!Penetration(own, other, out Vector3 n, out float depth)) continue;
                         rb.position += n * depth;
