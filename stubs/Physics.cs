@@ -149,8 +149,7 @@ namespace UnityEngine
         static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        internal static IEnumerable<Collider> Colliders() => UnityHost.LiveObjects()
-            .Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().ToList();
+        internal static IEnumerable<Collider> Colliders() => Object.FindObjectsOfType<Collider>();
 
         static bool Cast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
         {
@@ -240,7 +239,7 @@ namespace UnityEngine
             var bodies = new HashSet<GameObject>(colliders.Select(c => c.gameObject).Where(g => g.GetComponent<Rigidbody>() != null));
             List<Collider> statics = colliders.Where(c => !c.isTrigger && !bodies.Contains(c.gameObject)).ToList();
 
-            foreach (Rigidbody rb in UnityHost.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Rigidbody>().ToList())
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
                 if (!rb.isKinematic && rb.useGravity) rb.velocity += gravity * Time.fixedDeltaTime;
                 if (rb.pendingMove.HasValue) rb.position = rb.pendingMove.Value;
