@@ -59,19 +59,15 @@ public class GeneUIManager : MonoBehaviour
 
     public void RequestReplace(GeneSlot slot, GeneCardUI card, GeneInstance oldGene, GeneSO newGene)
     {
+        // The card waits in the holder until a swap is confirmed, so after a Cancel it can be dragged again.
+        card.transform.SetParent(newGeneHolder);
         if (oldGene == null)
-        {
-            card.transform.SetParent(newGeneHolder);
             return;
-        }
 
         confirmDialog.Open($"Replace {oldGene.gene.geneName} with {newGene.geneName}?", () =>
         {
             if (!controller.ReplaceGene(oldGene, newGene))
-            {
-                card.transform.SetParent(newGeneHolder);
                 return;
-            }
 
             // ReplaceGene appends the new gene's instance.
             slot.SetGene(controller.ActiveGenes[controller.ActiveGenes.Count - 1], card);

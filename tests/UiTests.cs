@@ -36,6 +36,9 @@ public class UiTests : SceneTest
 
         UnityHost.Drag(card, ui.slots[3].gameObject, new Vector2(50f, 50f), Vector2.zero);
         Assert.Same(ui.newGeneHolder, card.transform.parent);
+        UnityHost.Drag(card, ui.slots[1].gameObject, new Vector2(50f, 50f), Vector2.zero);
+        ui.confirmDialog.Cancel();
+        Assert.True(ui.panel.activeSelf && card.transform.parent == ui.newGeneHolder);
         UnityHost.Drag(card, ui.slots[0].gameObject, new Vector2(50f, 50f), Vector2.zero);
         Assert.True(ui.confirmDialog.gameObject.activeSelf);
         ui.confirmDialog.Confirm();
