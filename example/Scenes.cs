@@ -57,9 +57,12 @@ public static class Scenes
 
         level.spider = Spider(new Vector3(7.5f, 1f, 3f), cam.transform, bullet, aim, controllerMode);
 
-        EnemyHealth melee = Enemy("Soldier", new Vector3(13f, 1.5f, 13f), EnemyType.Normal, Table(food, dash));
+        // Prey Sense drops from the soldier, so the officer still stands to be sensed; each enemy drops 3 food,
+        // and both together reach Stage2.
+        EnemyHealth melee = Enemy("Soldier", new Vector3(13f, 1.5f, 13f), EnemyType.Normal, Table(food, sense));
         melee.gameObject.AddComponent<EnemyAI>().patrolPoints = new[] { Point(13f, 13f), Point(3f, 13f) };
-        EnemyHealth officer = Enemy("Officer", new Vector3(7.5f, 1.5f, 9f), EnemyType.Officer, Table(food, sense));
+        EnemyHealth officer = Enemy("Officer", new Vector3(7.5f, 1.5f, 9f), EnemyType.Officer, Table(food, dash));
+        melee.GetComponent<EnemyDropper>().dropTable.minFood = officer.GetComponent<EnemyDropper>().dropTable.minFood = 3;
         officer.transform.rotation = Quaternion.LookRotation(Vector3.right);
         Ranged(officer.gameObject, level.spider.transform, bullet.gameObject);
         level.enemies = new[] { melee, officer };
