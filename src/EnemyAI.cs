@@ -81,6 +81,8 @@ public class EnemyAI : MonoBehaviour
 
         Vector3 target = patrolPoints[patrolIndex].position;
         Vector3 dir = (target - transform.position);
+        // Height is left out, so a point above or below the enemy's middle is still reached.
+        dir.y = 0f;
 
         if (dir.magnitude < 0.5f)
         {
@@ -136,8 +138,9 @@ public class EnemyAI : MonoBehaviour
     // ===============================
     void Move(Vector3 dir, float turnSpeed)
     {
-        // Speed is set directly each physics step, ignoring mass.
-        rb.velocity = dir * moveSpeed;
+        // Horizontal speed is set directly each physics step, ignoring mass; gravity keeps the
+        // vertical part.
+        rb.velocity = new Vector3(dir.x * moveSpeed, rb.velocity.y, dir.z * moveSpeed);
 
         // Skips LookRotation for near-zero directions.
         if (dir.sqrMagnitude > 0.01f)

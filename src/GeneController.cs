@@ -131,7 +131,7 @@ public class GeneController : MonoBehaviour
     {
         foreach (var g in activeGenes)
         {
-            if (g.gene.allowWallRun)
+            if (g.gene.allowWallRun && g.state == GeneState.Active)
                 return true;
         }
 
@@ -143,7 +143,7 @@ public class GeneController : MonoBehaviour
         foreach (var g in activeGenes)
         {
             // Ceiling running reuses the wall-run flag.
-            if (g.gene.allowWallRun) // используем тот же флаг
+            if (g.gene.allowWallRun && g.state == GeneState.Active) // используем тот же флаг
                 return true;
         }
 
@@ -248,7 +248,7 @@ public class GeneController : MonoBehaviour
         else
             target.state = GeneState.Disabled;
 
-        RecalculateHungerCost();
+        RecalculateAll();
     }
 
     public void RestoreRandomGene()
@@ -264,7 +264,7 @@ public class GeneController : MonoBehaviour
         var target = list[Random.Range(0, list.Count)];
         target.state = GeneState.Active;
 
-        RecalculateHungerCost();
+        RecalculateAll();
     }
 
     public int GetMaxActiveGenes()

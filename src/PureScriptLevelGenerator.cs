@@ -23,6 +23,7 @@ public class PureScriptLevelGenerator : MonoBehaviour
 
     List<GameObject> spawned = new List<GameObject>();
     HashSet<Vector2Int> roomGrid = new HashSet<Vector2Int>();
+    HashSet<Vector2Int> corridorCells = new HashSet<Vector2Int>();
 
     void Start()
     {
@@ -37,13 +38,14 @@ public class PureScriptLevelGenerator : MonoBehaviour
 
     void Regenerate()
     {
-        // Cubes are destroyed and both collections cleared before regenerating, or old rooms would
+        // Cubes are destroyed and the collections cleared before regenerating, or old rooms would
         // still block placement.
         foreach (var o in spawned)
             Destroy(o);
 
         spawned.Clear();
         roomGrid.Clear();
+        corridorCells.Clear();
 
         Generate();
     }
@@ -80,6 +82,16 @@ public class PureScriptLevelGenerator : MonoBehaviour
 
             current = next;
         }
+
+        // Wall cubes standing on a corridor cell are removed, leaving a doorway where it meets a room.
+        spawned.RemoveAll(cube =>
+        {
+            Vector3 p = cube.transform.position;
+            bool doorway = p.y > 0 && corridorCells.Contains(new Vector2Int((int)p.x, (int)p.z));
+            if (doorway)
+                Destroy(cube);
+            return doorway;
+        });
     }
 
     // ------------------------
@@ -129,8 +141,8 @@ public class PureScriptLevelGenerator : MonoBehaviour
             Mathf.Clamp(dir.y, -1, 1)
         );
 
-        Vector2Int pos = from;
-        // The corridor spans the full step, running from the current room's corner across the gap.
+        Vector2Int pos = from + roomSize / 2;
+        // The corridor spans the full step, running from the current room's middle through both walls.
         int length = roomSize.x + 2;
 
         for (int i = 0; i < length; i++)
@@ -146,6 +158,7 @@ public class PureScriptLevelGenerator : MonoBehaviour
                 );
 
                 SpawnCube(p);
+                corridorCells.Add(new Vector2Int((int)p.x, (int)p.z));
             }
 
             pos += dir;

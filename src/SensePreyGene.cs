@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,8 @@ public class SensePreyGene : MonoBehaviour
     public float radius = 18f;
     public LayerMask enemyLayer;
 
+    List<EnemyHighlight> highlighted = new List<EnemyHighlight>();
+
     void Update()
     {
         // Null stats counts as the gene being locked.
@@ -17,6 +20,9 @@ public class SensePreyGene : MonoBehaviour
             DisableAllHighlights();
             return;
         }
+
+        // Last frame's tints are cleared first, so an officer that has left the radius loses its tint.
+        DisableAllHighlights();
 
         Collider[] hits = Physics.OverlapSphere(
             transform.position,
@@ -37,18 +43,26 @@ public class SensePreyGene : MonoBehaviour
                 bool isOfficer =
                     tag.type == EnemyType.Officer;
 
-                // Non-officers are set false each frame. An enemy that leaves the radius keeps its
-                // last state.
+                // Non-officers are set false each frame.
                 highlight.SetHighlight(isOfficer);
+
+                if (isOfficer)
+                    highlighted.Add(highlight);
             }
         }
     }
 
     /// <summary>
-    /// Resets only enemies inside the radius right now.
+    /// Resets enemies inside the radius right now and every officer this gene has tinted.
     /// </summary>
     void DisableAllHighlights()
     {
+        foreach (EnemyHighlight tinted in highlighted)
+            if (tinted)
+                tinted.SetHighlight(false);
+
+        highlighted.Clear();
+
         Collider[] hits = Physics.OverlapSphere(
             transform.position,
             radius,

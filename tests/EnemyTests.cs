@@ -24,7 +24,9 @@ public class EnemyTests : SceneTest
         Floor();
         GameObject player = Player(new Vector3(-5f, 1f, 5f));
         EnemyHealth enemy = Enemy(new Vector3(5f, 1.5f, 5f));
-        enemy.gameObject.AddComponent<EnemyAI>().patrolPoints = new[] { Scenes.Point(5f, -5f) };
+        Transform low = Scenes.Point(5f, 4.8f);
+        low.position = new Vector3(5f, 0f, 4.8f);
+        enemy.gameObject.AddComponent<EnemyAI>().patrolPoints = new[] { low, Scenes.Point(5f, -5f) };
         UnityHost.Frame(20);
         Assert.InRange(enemy.transform.position.z, 3f, 4.5f);
         Assert.InRange(enemy.transform.position.x, 4.9f, 5.1f);
@@ -36,6 +38,9 @@ public class EnemyTests : SceneTest
         float x = enemy.transform.position.x;
         UnityHost.Frame(20);
         Assert.True(enemy.transform.position.x < x - 0.5f);
+        player.transform.position = new Vector3(-6f, 8f, 6f);
+        UnityHost.Frame(20);
+        Assert.InRange(enemy.transform.position.y, 1.4f, 1.6f);
     }
 
     [Fact]
@@ -180,6 +185,12 @@ public class EnemyTests : SceneTest
         UnityHost.Frame();
         Assert.Equal(Color.red, Tint(officer));
         Assert.Equal(Color.white, Tint(soldier));
+        officer.transform.position = new Vector3(-30f, 1.5f, 0f);
+        UnityHost.Frame();
+        Assert.Equal(Color.white, Tint(officer));
+        officer.transform.position = new Vector3(-3f, 1.5f, 0f);
+        UnityHost.Frame();
+        Assert.Equal(Color.red, Tint(officer));
         spider.GetComponent<PlayerStats>().hasSensePrey = false;
         UnityHost.Frame();
         Assert.Equal(Color.white, Tint(officer));

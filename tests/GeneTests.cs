@@ -119,11 +119,15 @@ public class GeneTests : SceneTest
     {
         GeneSO gene = Gene(GeneType.Utility);
         gene.hungerCost = 0.5f;
+        gene.hpBonus = 4;
         genes.TryActivateGene(gene);
+        genes.RecalculateAll();
+        var stats = spider.GetComponent<PlayerStats>();
 
         genes.DegradeRandomGene();
         Assert.Equal(GeneState.Degraded, genes.ActiveGenes[0].state);
         Assert.Equal(0f, hunger.activeGeneDrain);
+        Assert.Equal(10, stats.maxHP);
         genes.DegradeRandomGene();
         genes.DegradeRandomGene();
         Assert.Equal(GeneState.Disabled, genes.ActiveGenes[0].state);
@@ -133,6 +137,7 @@ public class GeneTests : SceneTest
         UnityHost.Frame(2);
         Assert.Equal(GeneState.Active, genes.ActiveGenes[0].state);
         Assert.Equal(0.5f, hunger.activeGeneDrain);
+        Assert.Equal(14, stats.maxHP);
         Assert.InRange(hunger.hunger, 64.5f, 65f);
         Assert.Equal(1, evolution.evolutionPoints);
         Assert.Empty(Object.FindObjectsOfType<FoodPickup>());

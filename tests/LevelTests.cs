@@ -29,9 +29,10 @@ public class LevelTests : SceneTest
         return generator;
     }
 
-    /// <summary>Each room spawns 32 cubes in its top row of walls.</summary>
+    /// <summary>Each room spawns 32 cubes in its top row of walls, and each corridor's doorways take 3 from both
+    /// rooms it joins: 26 rooms' worth and 6 over.</summary>
     static int Rooms(PureScriptLevelGenerator generator) =>
-        generator.transform.Cast<Transform>().Count(c => c.position.y == generator.roomHeight) / 32;
+        generator.transform.Cast<Transform>().Count(c => c.position.y == generator.roomHeight) / 26;
 
     [Fact]
     public void GeneratorJoinsRoomsByCorridorsAndRebuildsOnR()
@@ -40,8 +41,9 @@ public class LevelTests : SceneTest
         Transform first = generator.transform.Cast<Transform>().First();
         int rooms = Rooms(generator);
         Assert.InRange(rooms, 6, 12);
-        // A room is 64 floor and 128 wall cubes; a corridor 10 by 3 floor cubes.
-        Assert.Equal(rooms * 192 + (rooms - 1) * 30, generator.transform.Cast<Transform>().Count());
+        // A room is 64 floor and 128 wall cubes; a corridor 10 by 3 floor cubes, and its doorways take 3 by 4
+        // wall cubes from both rooms it joins.
+        Assert.Equal(rooms * 192 + (rooms - 1) * (30 - 24), generator.transform.Cast<Transform>().Count());
 
         UnityHost.PressKey(KeyCode.R);
         UnityHost.Frame();
