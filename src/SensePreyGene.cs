@@ -22,7 +22,7 @@ public class SensePreyGene : MonoBehaviour
         }
 
         // Last frame's tints are cleared first, so an officer that has left the radius loses its tint.
-        DisableAllHighlights();
+        ClearTinted();
 
         Collider[] hits = Physics.OverlapSphere(
             transform.position,
@@ -57,11 +57,7 @@ public class SensePreyGene : MonoBehaviour
     /// </summary>
     void DisableAllHighlights()
     {
-        foreach (EnemyHighlight tinted in highlighted)
-            if (tinted)
-                tinted.SetHighlight(false);
-
-        highlighted.Clear();
+        ClearTinted();
 
         Collider[] hits = Physics.OverlapSphere(
             transform.position,
@@ -77,5 +73,17 @@ public class SensePreyGene : MonoBehaviour
             if (highlight)
                 highlight.SetHighlight(false);
         }
+    }
+
+    /// <summary>
+    /// Resets every officer this gene has tinted.
+    /// </summary>
+    void ClearTinted()
+    {
+        foreach (EnemyHighlight tinted in highlighted)
+            if (tinted)
+                tinted.SetHighlight(false);
+
+        highlighted.Clear();
     }
 }
