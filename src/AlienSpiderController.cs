@@ -165,10 +165,9 @@ public class AlienSpiderController : MonoBehaviour
 
     void Move()
     {
-        Vector3 dir = GetMoveDirection();
         // Velocity is set directly every physics step, so releasing input stops the spider at once
         // on a surface.
-        rb.velocity = dir * moveSpeed;
+        rb.velocity = GetMoveDirection() * moveSpeed;
     }
 
     // ================= ROTATION =================

@@ -68,10 +68,8 @@ public class EnemyDropper : MonoBehaviour
         var gene = dropTable.possibleGenes[
             Random.Range(0, dropTable.possibleGenes.Length)];
 
-        GameObject prefab = GenePickupPrefab.Instance;
-
         GameObject go = Instantiate(
-            prefab,
+            GenePickupPrefab.Instance,
             dropPoint.position + Vector3.right * 0.4f,
             Quaternion.identity
         );

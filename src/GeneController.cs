@@ -269,7 +269,6 @@ public class GeneController : MonoBehaviour
 
     public int GetMaxActiveGenes()
     {
-        var rules = EvolutionRuleTable.Get(evolution.currentStage);
-        return rules.maxActiveGenes;
+        return EvolutionRuleTable.Get(evolution.currentStage).maxActiveGenes;
     }
 }
