@@ -22,7 +22,7 @@ public class AlienSpiderSurface : MonoBehaviour
 
     public LayerMask surfaceMask;
 
-    public PlayerStats stats;   // ← CLASS REFERENCE
+    public PlayerStats stats;
 
     Rigidbody rb;
     float detachTimer;
